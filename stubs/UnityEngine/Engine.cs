@@ -167,7 +167,7 @@ namespace UnityEngine {
     }
 
     public static class Application {
-        static string dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "BusStopGame");
+        static string dataPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.Create), "BusStopGame");
 
         public static event Action quitting;
 
