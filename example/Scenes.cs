@@ -47,9 +47,11 @@ public static class Scenes {
             "Son: SonBubble Pile(ChargePile~) Chargeur PapierCadeau; prefab: Onde~", "DogPos=3 Charges=7"),
         (typeof(Puzzle15), "Mom: MomBubble Voiture(SonCar*~ DaughterCar*~); Son: SonBubble Veste Casquette Valise Chat Gamelle; " +
             "Daughter: DaughterBubble CaisseChat(CaisseChatFond~) Bouffe", "GamelleSprite=5"),
-        (typeof(Puzzle16), "Vieux: VieuxBubble PirateEnd* IndienEnd* CowboyEnd*; Pirate: PirateBubble Navire Sirene Encre Voile; " +
-            "Indien: IndienBubble PeintureBleu(PinceauBleu~) PeintureVert(PinceauVert~) PeintureJaune(PinceauJaune~) AllStatuts(StatutCowboy StatutPirate StatutIndien); " +
-            "Cowboy: CowboyBubble Oiseau*(PlumeBleu PlumeRouge PlumeMarron PlumeNoir) Balcon ChapeauVieux ChapeauIndien ChapeauPirate ChapeauCowboy Chat Souris",
+        // The balcony and the bird come first, so that the feathers land near the ghost's corner
+        // and reach it while the bird stays.
+        (typeof(Puzzle16), "Cowboy: Balcon Oiseau*(PlumeBleu PlumeRouge PlumeMarron PlumeNoir) CowboyBubble ChapeauVieux ChapeauIndien ChapeauPirate ChapeauCowboy Chat Souris; " +
+            "Vieux: VieuxBubble PirateEnd* IndienEnd* CowboyEnd*; Pirate: PirateBubble Navire Sirene Encre Voile; " +
+            "Indien: IndienBubble PeintureBleu(PinceauBleu~) PeintureVert(PinceauVert~) PeintureJaune(PinceauJaune~) AllStatuts(StatutCowboy StatutPirate StatutIndien)",
             "RandomPlumes=PlumeBleu,PlumeRouge,PlumeMarron,PlumeNoir SourisChargeSprite=5"),
     };
 

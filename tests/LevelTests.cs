@@ -34,6 +34,10 @@ public class LevelTests {
             "click CaisseChat; wait 1.1; click CaisseChat; wait 1.1; click Empty; wait 0.5; click Mom; wait 0.7; click Voiture",
     };
 
+    // Each feather of level 16 and the hat it goes onto.
+    public static readonly string[] Feathers = { "PlumeBleu", "PlumeRouge", "PlumeMarron", "PlumeNoir" };
+    public static readonly string[] Hats = { "ChapeauVieux", "ChapeauIndien", "ChapeauCowboy", "ChapeauPirate" };
+
     // Starts a level from its button, with every level unlocked.
     public static Manager Start(int level) {
         Manager manager = Play.Main(Play.Save(16));
@@ -79,10 +83,8 @@ public class LevelTests {
         Play.Run("click Cowboy; wait 0.7; click Souris; click Souris; click Souris".Split("; "));
         Assert.Null(Play.Find("Oiseau"));
         Play.Run("click Souris", "wait 1.3");
-        string[] hats = { "ChapeauVieux", "ChapeauIndien", "ChapeauCowboy", "ChapeauPirate" };
-        string[] feathers = { "PlumeBleu", "PlumeRouge", "PlumeMarron", "PlumeNoir" };
         foreach (GameObject feather in Object.FindObjectsOfType<Puzzle16>().Single().RandomPlumes.ToArray()) {
-            Play.Run("click Oiseau", "wait 1.1", "click " + hats[System.Array.IndexOf(feathers, feather.name)]);
+            Play.Run("click Oiseau", "wait 1.1", "click " + Hats[System.Array.IndexOf(Feathers, feather.name)]);
         }
         Play.Run(("click ChapeauVieux; wait 1.1; click Empty; wait 0.5; click Vieux; wait 0.7; click VieuxBubble; click Empty; wait 0.5; " +
             "click Indien; wait 0.7; click PeintureBleu; wait 1.1; click StatutCowboy; click PeintureVert; wait 1.1; click StatutPirate; " +
