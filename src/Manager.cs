@@ -96,7 +96,7 @@ public class Manager : MonoBehaviour {
 
     /// <summary>
     /// clickCount is static so objects inside bubbles can be counted from elsewhere. It resets
-    /// after each scored level.
+    /// when each level starts.
     /// </summary>
     public static int clickCount;
     public GameObject[] charGroups;
@@ -299,9 +299,8 @@ public class Manager : MonoBehaviour {
                             current_char = hit.collider.gameObject;
 
                             current_char.GetComponent<SpriteRenderer>().color = new Color(0.8f, 0.8f, 0.8f);
-                            // The bubble sits just right of the character. The offset is 0.1 when
-                            // switching characters and 0.02 on the first pick.
-                            Bubble.transform.position = new Vector3(current_char.transform.position.x + 0.1f, Bubble.transform.position.y, Bubble.transform.position.z);
+                            // The bubble sits just right of the character, as on the first pick.
+                            Bubble.transform.position = new Vector3(current_char.transform.position.x + 0.02f, Bubble.transform.position.y, Bubble.transform.position.z);
                             Bubble.SetActive(true);
                             StartCoroutine(BubblePop());
                         }
@@ -509,6 +508,7 @@ public class Manager : MonoBehaviour {
                         endMenu.SetActive(false);
                         supportMenu.SetActive(false);
                         TimerText.SetActive(false);
+                        timeAttack = false;
                         Instantiate(MenuClickSound, Vector3.zero, Quaternion.identity);
                         // At day 0 the menu simply returns. Otherwise the current group and
                         // everything the ghost carries, except "Shadow", are removed, and dayCount
@@ -841,6 +841,7 @@ public class Manager : MonoBehaviour {
             if(maxDayCount < dayCount) {
                 maxDayCount = dayCount;
             }
+            clickCount = 0;
             if (!timeAttack) {
                 // Normal play follows charGroups in order, and time attack follows the shuffled
                 // copy.

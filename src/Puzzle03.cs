@@ -67,11 +67,8 @@ public class Puzzle03 : MonoBehaviour
 
 						StartCoroutine (MoveClef02 ());
 
-						// The second drop is removed only if bolt one was fixed first; fixing bolt
-						// two first leaves Goutte02 in place.
-						if (BoulonFixed01) {
-							Destroy (Goutte02);
-						}
+						// The second drop disappears at once when its bolt is clicked.
+						Destroy (Goutte02);
 
 						Instantiate (Manager.GoodSoundGlobal, Vector3.zero, Quaternion.identity);
 					}

@@ -234,8 +234,9 @@ public class Puzzle13 : MonoBehaviour
                         Instantiate(Manager.GoodSoundGlobal, Vector3.zero, Quaternion.identity);
 
                         StartCoroutine(MoveObject(Rouage01, RouageFond01, Vector3.zero, false, false));
-                        // The count only rises when the gear goes into its own slot, so placing
-                        // all four gears gives exactly 4.
+                        Rouage01.GetComponent<BoxCollider>().enabled = false;
+                        // The count only rises when the gear goes into its own slot, and a placed
+                        // gear stays there, so placing all four gears gives exactly 4.
                         Rouage += 1;
                     }
                     else
@@ -253,6 +254,7 @@ public class Puzzle13 : MonoBehaviour
                         Instantiate(Manager.GoodSoundGlobal, Vector3.zero, Quaternion.identity);
 
                         StartCoroutine(MoveObject(Rouage02, RouageFond02, Vector3.zero, false, false));
+                        Rouage02.GetComponent<BoxCollider>().enabled = false;
                         Rouage += 1;
                     }
                     else
@@ -270,6 +272,7 @@ public class Puzzle13 : MonoBehaviour
                         Instantiate(Manager.GoodSoundGlobal, Vector3.zero, Quaternion.identity);
 
                         StartCoroutine(MoveObject(Rouage03, RouageFond03, Vector3.zero, false, false));
+                        Rouage03.GetComponent<BoxCollider>().enabled = false;
                         Rouage += 1;
                     }
                     else
@@ -288,6 +291,7 @@ public class Puzzle13 : MonoBehaviour
                         Instantiate(Manager.GoodSoundGlobal, Vector3.zero, Quaternion.identity);
 
                         StartCoroutine(MoveObject(Rouage04, RouageFond04, Vector3.zero, false, false));
+                        Rouage04.GetComponent<BoxCollider>().enabled = false;
                         Rouage += 1;
                     }
                     else
@@ -338,9 +342,8 @@ public class Puzzle13 : MonoBehaviour
 
                 else if (hit.collider.gameObject == Gateau)
                 {
-                    // The cake only gets hit by the ray once FaireGateau has activated it, because
-                    // inactive objects have no active colliders.
-                    if (hasObject == 0)
+                    // The cake can be taken only once FaireGateau has finished sliding it.
+                    if ((hasObject == 0) && (GateauFait == true))
                     {
                         hasObject = 6;
                         Gateau.GetComponent<SpriteRenderer>().sortingOrder = 16;
@@ -473,8 +476,7 @@ public class Puzzle13 : MonoBehaviour
         }
 
         RouageTourne = false;
-        // The cake is made active before this point, so it can be picked up during its slide,
-        // before this flag is set.
+        // The cake can be picked up from here on, once its slide has ended.
         GateauFait = true;
 
         Cuisinier.GetComponent<SpriteRenderer>().sprite = CuisinierHappy;

@@ -249,7 +249,7 @@ public class Puzzle16 : MonoBehaviour
             StatutCowboy.GetComponent<SpriteRenderer>().sprite = StatutCowboySprite;
             item.transform.parent = PeintureBleu.transform;
             item.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
-            while (Vector3.Distance(item.transform.position, PeintureBleu.transform.position) > 0.001f)
+            while (Vector3.Distance(item.transform.position, PeintureBleu.transform.position + Vector3.left*0.01f + Vector3.up*0.01f) > 0.001f)
             {
                 item.transform.position = Vector3.MoveTowards(item.transform.position, PeintureBleu.transform.position + Vector3.left*0.01f + Vector3.up*0.01f, Time.deltaTime*2f);
                 yield return null;
@@ -262,7 +262,7 @@ public class Puzzle16 : MonoBehaviour
             StatutPirate.GetComponent<SpriteRenderer>().sprite = StatutPirateSprite;
             item.transform.parent = PeintureVert.transform;
             item.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
-            while (Vector3.Distance(item.transform.position, PeintureVert.transform.position) > 0.001f)
+            while (Vector3.Distance(item.transform.position, PeintureVert.transform.position + Vector3.left*0.01f + Vector3.up*0.01f) > 0.001f)
             {
                 item.transform.position = Vector3.MoveTowards(item.transform.position, PeintureVert.transform.position + Vector3.left*0.01f + Vector3.up*0.01f, Time.deltaTime*2f);
                 yield return null;
@@ -275,7 +275,7 @@ public class Puzzle16 : MonoBehaviour
             StatutIndien.GetComponent<SpriteRenderer>().sprite = StatutIndienSprite;
             item.transform.parent = PeintureJaune.transform;
             item.transform.localScale = new Vector3(1.5f, 1.5f, 1.5f);
-            while (Vector3.Distance(item.transform.position, PeintureJaune.transform.position) > 0.001f)
+            while (Vector3.Distance(item.transform.position, PeintureJaune.transform.position + Vector3.left*0.01f + Vector3.up*0.01f) > 0.001f)
             {
                 item.transform.position = Vector3.MoveTowards(item.transform.position, PeintureJaune.transform.position + Vector3.left*0.01f + Vector3.up*0.01f, Time.deltaTime*2f);
                 yield return null;
@@ -454,9 +454,6 @@ public class Puzzle16 : MonoBehaviour
 
                             Instantiate(Manager.GoodSoundGlobal, Vector3.zero, Quaternion.identity);
                             StartCoroutine(MoveObject(PinceauJaune, Manager.globalGhost, Vector3.up*-0.025f, false, false));
-                            // Only one brush can be held at a time, since each pickup requires an
-                            // empty hand.
-                            PeintureBleu.GetComponent<BoxCollider>().enabled = false;
                         }
                         else
                         {

@@ -3,6 +3,10 @@ using UnityEngine;
 using Xunit;
 
 public class LevelTests {
+    // Level 13: the cook's four gears into their slots.
+    public const string Gears = "click Cuisinier; wait 0.7; click Rouage01; wait 1.1; click RouageFond01; click Rouage02; wait 1.1; " +
+        "click RouageFond02; click Rouage03; wait 1.1; click RouageFond03; click Rouage04; wait 1.1; click RouageFond04";
+
     // The fewest clicks that solve each level, as a player types them; a wait lets a carried item
     // reach the ghost or the level's own animation end.
     static readonly string[] Solutions = {
@@ -21,9 +25,7 @@ public class LevelTests {
         "click Animaliere; wait 0.7; click FoodDog; wait 0.6; click Dog; click FoodCat; wait 0.6; click Cat; click Cameleon; wait 0.6; click Vivarium",
         "click CatLady; wait 0.7; click Pelotte; wait 1.1; click HerbeChat; wait 2.2; click Empty; wait 0.5; click Business; wait 0.7; " +
             "click ChatNoir; wait 1.1; click ChatNoir; wait 1.1; click Empty; wait 0.5; click CatLady; wait 0.7; click CatLadyBubble",
-        "click Cuisinier; wait 0.7; click Rouage01; wait 1.1; click RouageFond01; click Rouage02; wait 1.1; click RouageFond02; " +
-            "click Rouage03; wait 1.1; click RouageFond03; click Rouage04; wait 1.1; click RouageFond04; click Outil; wait 1.1; click Boulon; " +
-            "wait 4.5; click Gateau; wait 1.1; click Empty; wait 0.5; click Scientifique; wait 0.7; click Entonnoir; wait 1.1; click Pile; " +
+        Gears + "; click Outil; wait 1.1; click Boulon; wait 4.5; click Gateau; wait 1.1; click Empty; wait 0.5; click Scientifique; wait 0.7; click Entonnoir; wait 1.1; click Pile; " +
             "wait 1.1; click Empty; wait 0.5; click Garagiste; wait 0.7; click Voiture",
         "click Son; wait 0.7; click Pile; wait 1.1; click Chargeur; wait 1.1; click Pile; wait 1.1; click Empty; wait 0.5; click Dad; wait 0.7; " +
             "click Aimant; wait 1.6; click RobotHead; wait 0.9; click RobotBox; click RobotArm; wait 0.9; click RobotBox; click RobotLeg; " +

@@ -44,6 +44,15 @@ static class Play {
         return UnityEngine.Object.FindObjectsOfType<Manager>().Single();
     }
 
+    public static Transform Ghost => UnityEngine.Object.FindObjectsOfType<Manager>().Single().Ghost.transform;
+
+    // Runs commands, then one more frame so that the sounds they made are heard.
+    public static string Heard(string commands) {
+        Run(commands.Split("; "));
+        Run("wait 0.05");
+        return Output();
+    }
+
     public static string SavePath => Path.Combine(Application.persistentDataPath, "save.dat");
 
     public static void Run(params string[] commands) {

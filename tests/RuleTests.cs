@@ -3,14 +3,9 @@ using UnityEngine;
 using Xunit;
 
 public class RuleTests {
-    static Transform Ghost => Object.FindObjectsOfType<Manager>().Single().Ghost.transform;
+    static Transform Ghost => Play.Ghost;
 
-    // Runs commands, then one more frame so that the sounds they made are heard.
-    static string Heard(string commands) {
-        Play.Run(commands.Split("; "));
-        Play.Run("wait 0.05");
-        return Play.Output();
-    }
+    static string Heard(string commands) => Play.Heard(commands);
 
     [Theory]
     [InlineData(4, "TrainGuy", "Interrupteur02", "Interrupteur01; click Interrupteur02")]
@@ -49,8 +44,7 @@ public class RuleTests {
     [Fact]
     public void Level13TheToolIsLockedUntilTheFourGearsArePlaced() {
         LevelTests.Start(13);
-        Play.Run(("click Cuisinier; wait 0.7; click Rouage01; wait 1.1; click RouageFond01; click Rouage02; wait 1.1; click RouageFond02; " +
-            "click Rouage03; wait 1.1; click RouageFond03").Split("; "));
+        Play.Run(LevelTests.Gears.Substring(0, LevelTests.Gears.IndexOf("; click Rouage04")).Split("; "));
         Assert.Contains("sound: BadSound", Heard("click Outil"));
         Play.Run("click Rouage04", "wait 1.1", "click RouageFond04", "click Outil");
         Assert.Same(Ghost, Play.Find("Outil").transform.parent);
