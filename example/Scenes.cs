@@ -171,12 +171,11 @@ public static class Scenes {
                 value = Sprite(name);
             } else if (field.FieldType == typeof(AudioClip)) {
                 value = Clip(name);
-            } else if (list == null) {
-            } else if (field.FieldType == typeof(GameObject[])) {
+            } else if (list != null && field.FieldType == typeof(GameObject[])) {
                 value = list.Split(',').Select(n => made[n]).ToArray();
-            } else if (field.FieldType == typeof(Sprite[])) {
+            } else if (list != null && field.FieldType == typeof(Sprite[])) {
                 value = Enumerable.Range(0, int.Parse(list)).Select(i => Sprite(name + i)).ToArray();
-            } else if (field.FieldType == typeof(Vector3[])) {
+            } else if (list != null && field.FieldType == typeof(Vector3[])) {
                 value = int.TryParse(list, out int count) ? new Vector3[count] : new[] { Vector3.zero, new Vector3(0.08f, -0.125f), new Vector3(-0.08f, -0.125f) }
                     .Select(offset => made[list].transform.position + offset - home).ToArray();
             }

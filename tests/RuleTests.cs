@@ -3,17 +3,13 @@ using UnityEngine;
 using Xunit;
 
 public class RuleTests {
-    static Transform Ghost => Play.Ghost;
-
-    static string Heard(string commands) => Play.Heard(commands);
-
     [Theory]
     [InlineData(4, "TrainGuy", "Interrupteur02", "Interrupteur01; click Interrupteur02")]
     [InlineData(6, "Player", "SwitchButton", "Button; click SwitchButton; click SwitchButton")]
     [InlineData(7, "Cook", "Batteur", "Oeuf; click Oeuf; click Oeuf; click Batteur; click Chocolat; wait 0.6; click Batteur; click Sucre")]
     public void AStepOutOfOrderIsAWrongClickThatCostsAStar(int level, string character, string early, string solution) {
         LevelTests.Start(level);
-        string heard = Heard("click " + character + "; wait 0.7; click " + early);
+        string heard = Play.Heard("click " + character + "; wait 0.7; click " + early);
         Assert.Contains("sound: BadSound", heard);
         Assert.DoesNotContain("sound: GoodSound", heard);
         Play.Run(("click " + solution + "; wait 6").Split("; "));
@@ -27,8 +23,8 @@ public class RuleTests {
     public void OneItemIsCarriedAtATime(int level, string carrying, string second) {
         LevelTests.Start(level);
         Play.Run(carrying.Split("; "));
-        Assert.Contains("sound: BadSound", Heard("click " + second));
-        Assert.NotSame(Ghost, Play.Find(second).transform.parent);
+        Assert.Contains("sound: BadSound", Play.Heard("click " + second));
+        Assert.NotSame(Play.Ghost, Play.Find(second).transform.parent);
     }
 
     [Fact]
@@ -36,28 +32,28 @@ public class RuleTests {
         LevelTests.Start(12);
         Play.Run("click Business", "wait 0.7");
         Vector3 hidden = Play.Find("ChatNoir").transform.position;
-        Assert.Contains("sound: BadSound", Heard("click ChatNoir; wait 1"));
+        Assert.Contains("sound: BadSound", Play.Heard("click ChatNoir; wait 1"));
         Assert.NotEqual(hidden, Play.Find("ChatNoir").transform.position);
-        Assert.NotSame(Ghost, Play.Find("ChatNoir").transform.parent);
+        Assert.NotSame(Play.Ghost, Play.Find("ChatNoir").transform.parent);
     }
 
     [Fact]
     public void Level13TheToolIsLockedUntilTheFourGearsArePlaced() {
         LevelTests.Start(13);
         Play.Run(LevelTests.Gears.Substring(0, LevelTests.Gears.IndexOf("; click Rouage04")).Split("; "));
-        Assert.Contains("sound: BadSound", Heard("click Outil"));
+        Assert.Contains("sound: BadSound", Play.Heard("click Outil"));
         Play.Run("click Rouage04", "wait 1.1", "click RouageFond04", "click Outil");
-        Assert.Same(Ghost, Play.Find("Outil").transform.parent);
+        Assert.Same(Play.Ghost, Play.Find("Outil").transform.parent);
     }
 
     [Fact]
     public void Level14TheBatteryChargesOnlyEmptyAndFeedsTheMagnetOnlyFullAndTheDogsTakeBackWhatIsLeft() {
         LevelTests.Start(14);
         Play.Run("click Son; wait 0.7; click Pile; wait 1.1; click Empty; wait 0.5; click Dad; wait 0.7".Split("; "));
-        Assert.Contains("sound: BadSound", Heard("click Aimant"));
+        Assert.Contains("sound: BadSound", Play.Heard("click Aimant"));
         Play.Run("click Empty; wait 0.5; click Son; wait 0.7; click Chargeur; wait 1.1; click Pile; wait 1.1".Split("; "));
-        Assert.Contains("sound: BadSound", Heard("click Chargeur"));
-        Assert.Same(Ghost, Play.Find("Pile").transform.parent);
+        Assert.Contains("sound: BadSound", Play.Heard("click Chargeur"));
+        Assert.Same(Play.Ghost, Play.Find("Pile").transform.parent);
 
         Play.Run("click Empty; wait 0.5; click Dad; wait 0.7; click Aimant; wait 1.6; click RobotHead; wait 0.9; click RobotBox; wait 8".Split("; "));
         Puzzle14 puzzle = Object.FindObjectsOfType<Puzzle14>().Single();
@@ -72,8 +68,8 @@ public class RuleTests {
         LevelTests.Start(15);
         Play.Run("click Son", "wait 0.7");
         Vector3 cat = Play.Find("Chat").transform.position;
-        Assert.Contains("sound: BadSound", Heard("click Veste"));
-        Assert.NotSame(Ghost, Play.Find("Veste").transform.parent);
+        Assert.Contains("sound: BadSound", Play.Heard("click Veste"));
+        Assert.NotSame(Play.Ghost, Play.Find("Veste").transform.parent);
         Assert.NotEqual(cat, Play.Find("Chat").transform.position);
     }
 
@@ -83,9 +79,9 @@ public class RuleTests {
         Play.Run("click Cowboy; wait 0.7; click Souris; click Souris; click Souris; click Souris; wait 1.3; click Oiseau; wait 1.1".Split("; "));
         GameObject feather = Object.FindObjectsOfType<Puzzle16>().Single().RandomPlumes[0];
         int own = System.Array.IndexOf(LevelTests.Feathers, feather.name);
-        Assert.Contains("sound: BadSound", Heard("click " + LevelTests.Hats[(own + 1) % 4]));
-        Assert.Same(Ghost, feather.transform.parent);
-        Assert.Contains("sound: GoodSound", Heard("click " + LevelTests.Hats[own]));
+        Assert.Contains("sound: BadSound", Play.Heard("click " + LevelTests.Hats[(own + 1) % 4]));
+        Assert.Same(Play.Ghost, feather.transform.parent);
+        Assert.Contains("sound: GoodSound", Play.Heard("click " + LevelTests.Hats[own]));
         Assert.Same(Play.Find(LevelTests.Hats[own]).transform, feather.transform.parent);
     }
 }
