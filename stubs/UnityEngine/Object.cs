@@ -41,7 +41,7 @@ namespace UnityEngine {
         /// original hierarchy lead into the clone.
         /// </summary>
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object {
-            GameObject source = original as GameObject ?? (original as Component).gameObject;
+            var source = (GameObject)(Object)original;
             var map = new Dictionary<Object, Object>();
             GameObject clone = source.CloneTree(null, map);
             clone.name = source.name + "(Clone)";
