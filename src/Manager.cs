@@ -834,12 +834,13 @@ public class Manager : MonoBehaviour {
         if (current_group) {
             Destroy(current_group);
         }
-        // Advance to the next group while one is left, and raise the furthest day reached. After
-        // the last group, show the end screen instead.
+        // Advance to the next group while one is left, and raise and save the furthest day
+        // reached. After the last group, show the end screen instead.
         if (dayCount + 1 < charGroups.Length) {
             dayCount++;
             if(maxDayCount < dayCount) {
                 maxDayCount = dayCount;
+                Save();
             }
             clickCount = 0;
             if (!timeAttack) {

@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -67,5 +68,17 @@ public class SlipTests {
         LevelTests.Solve(1);
         Play.Run("wait 6");
         Assert.Equal(3, Play.Saved("LevelStars", 1));
+    }
+
+    [Fact]
+    public void TheSaveFileKeepsTheLevelJustReached() {
+        Play.Main();
+        Play.Run("click PlayButton", "click LevelButton01", "wait 4.5");
+        LevelTests.Solve(1);
+        Play.Run("wait 6");
+        Play.Main(File.ReadAllText(Play.SavePath));
+        Play.Run("click PlayButton");
+        Assert.Equal(Color.white, Play.Find("LevelButton02").GetComponent<SpriteRenderer>().color);
+        Assert.Equal("Menu", Play.Find("LevelButton02").tag);
     }
 }
