@@ -167,10 +167,13 @@ public class Puzzle12 : MonoBehaviour
 
                     else
                     {
-                        // A wrong click on the cat makes it flee to another hiding slot as well as
-                        // playing the bad sound; each click starts a new coroutine, so several can
-                        // run at once.
-                        StartCoroutine(CatMove());
+                        // A wrong click on the cat makes it flee to another hiding slot, until it
+                        // is trapped, as well as playing the bad sound; each click starts a new
+                        // coroutine, so several can run at once.
+                        if (!CatIsTrapped)
+                        {
+                            StartCoroutine(CatMove());
+                        }
                         Instantiate(Manager.BadSoundGlobal, Vector3.zero, Quaternion.identity);
                     }
                 }

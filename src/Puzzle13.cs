@@ -329,6 +329,7 @@ public class Puzzle13 : MonoBehaviour
                         // The tool settles 0.04 above the bolt's origin and stays parented to the
                         // bolt, so it turns along with the bolt in FaireGateau.
                         StartCoroutine(MoveObject(Outil, Boulon, new Vector3(0f, 0.04f, 0f), false, false));
+                        Outil.GetComponent<BoxCollider>().enabled = false;
 
                         // Started in the same frame as the slide, so the tool turns to match the
                         // bolt's angle while it is still moving.
@@ -434,7 +435,7 @@ public class Puzzle13 : MonoBehaviour
     /// </summary>
     IEnumerator FaireGateau()
     {
-        while (Outil.transform.eulerAngles.z != Boulon.transform.eulerAngles.z)
+        while (Quaternion.Angle(Outil.transform.rotation, Boulon.transform.rotation) > 0.01f)
         {
             Outil.transform.rotation = Quaternion.RotateTowards(Outil.transform.rotation, Boulon.transform.rotation, 100 * Time.deltaTime);
             yield return null;

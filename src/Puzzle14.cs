@@ -68,8 +68,8 @@ public class Puzzle14 : MonoBehaviour {
 		DogPos[1] = Dog02.transform.position;
 		DogPos[2] = Dog03.transform.position;
 		// Parts start unclickable while the dogs hold them. AttireX turns a collider on when its
-		// part reaches the magnet, and RepousseX turns it off again when the dog takes the part
-		// back.
+		// part reaches the magnet, and RepousseX turns it off again as soon as the dog comes to take
+		// the part back.
 		RobotHead.GetComponent<BoxCollider>().enabled = false;
 		RobotArm.GetComponent<BoxCollider>().enabled = false;
 		RobotLeg.GetComponent<BoxCollider>().enabled = false;
@@ -454,7 +454,8 @@ public class Puzzle14 : MonoBehaviour {
 
     IEnumerator RepousseHead() {
         // The dog fades in at 2/s and walks onto the part. It reclaims the part before fading both
-        // out on the way back to its saved spot.
+        // out on the way back to its saved spot. The part can't be taken once the dog comes for it.
+        RobotHead.GetComponent<BoxCollider>().enabled = false;
         Dog01.SetActive(true);
         float alpha = 0f;
         while(Vector3.Distance(RobotHead.transform.position, Dog01.transform.position) > 0.001f) {
@@ -482,6 +483,7 @@ public class Puzzle14 : MonoBehaviour {
     }
 
     IEnumerator RepousseArm() {
+        RobotArm.GetComponent<BoxCollider>().enabled = false;
         Dog03.SetActive(true);
         float alpha = 0f;
         while(Vector3.Distance(RobotArm.transform.position, Dog03.transform.position) > 0.001f) {
@@ -504,6 +506,7 @@ public class Puzzle14 : MonoBehaviour {
     }
 
     IEnumerator RepousseLeg() {
+        RobotLeg.GetComponent<BoxCollider>().enabled = false;
         Dog02.SetActive(true);
         float alpha = 0f;
         while(Vector3.Distance(RobotLeg.transform.position, Dog02.transform.position) > 0.001f) {

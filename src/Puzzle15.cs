@@ -72,8 +72,8 @@ public class Puzzle15 : MonoBehaviour
             Gamelle.GetComponent<BoxCollider>().enabled = false;
             VetementRanger = true;
         }
-        // NbValise goes up once for the suitcase and once for the carrier, so 2 means both are in
-        // the car.
+        // NbValise goes up once for the suitcase and once for the carrier, each of which then
+        // stays in the car, so 2 means both are in the car.
         if (NbValise == 2 && !MomIsHappy)
         {
             Mom.GetComponent<SpriteRenderer>().sprite = MomHappy;
@@ -290,6 +290,7 @@ public class Puzzle15 : MonoBehaviour
                             Valise.GetComponent<SpriteRenderer>().sortingOrder = 5;
                             Instantiate(Manager.GoodSoundGlobal, Vector3.zero, Quaternion.identity);
                             StartCoroutine(MoveObject(Valise, Voiture, Vector3.right * -0.1f, false, false));
+                            Valise.GetComponent<BoxCollider>().enabled = false;
                             NbValise++;
                         }
                         else if (hasObject == 6)
@@ -303,6 +304,7 @@ public class Puzzle15 : MonoBehaviour
                             CaisseChat.GetComponent<SpriteRenderer>().sortingOrder = 7;
                             Instantiate(Manager.GoodSoundGlobal, Vector3.zero, Quaternion.identity);
                             StartCoroutine(MoveObject(CaisseChat, Voiture, Vector3.right * -0.1f + Vector3.up * 0.01f, false, false));
+                            CaisseChat.GetComponent<BoxCollider>().enabled = false;
                             NbValise++;
                         }
                         else

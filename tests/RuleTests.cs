@@ -35,6 +35,11 @@ public class RuleTests {
         Assert.Contains("sound: BadSound", Play.Heard("click ChatNoir; wait 1"));
         Assert.NotEqual(hidden, Play.Find("ChatNoir").transform.position);
         Assert.NotSame(Play.Ghost, Play.Find("ChatNoir").transform.parent);
+
+        // Once trapped and carried, a click on the cat leaves it in the ghost's hand.
+        Play.Run(("click Empty; wait 0.5; click CatLady; wait 0.7; click Pelotte; wait 1.1; click HerbeChat; wait 2.2; click Empty; wait 0.5; " +
+            "click Business; wait 0.7; click ChatNoir; wait 1.1; click ChatNoir; wait 1.1; click ChatNoir; wait 1").Split("; "));
+        Assert.True(Vector3.Distance(Play.Ghost.TransformPoint(Vector3.up * -0.04f), Play.Find("ChatNoir").transform.position) < 0.01f);
     }
 
     [Fact]
@@ -44,6 +49,10 @@ public class RuleTests {
         Assert.Contains("sound: BadSound", Play.Heard("click Outil"));
         Play.Run("click Rouage04", "wait 1.1", "click RouageFond04", "click Outil");
         Assert.Same(Play.Ghost, Play.Find("Outil").transform.parent);
+        // Once on the bolt, the tool stays there.
+        Play.Run("wait 1.1", "click Boulon", "wait 1.1", "click Outil");
+        Puzzle13 puzzle = Object.FindObjectsOfType<Puzzle13>().Single();
+        Assert.Same(puzzle.Boulon.transform, puzzle.Outil.transform.parent);
     }
 
     [Fact]
@@ -55,8 +64,12 @@ public class RuleTests {
         Assert.Contains("sound: BadSound", Play.Heard("click Chargeur"));
         Assert.Same(Play.Ghost, Play.Find("Pile").transform.parent);
 
-        Play.Run("click Empty; wait 0.5; click Dad; wait 0.7; click Aimant; wait 1.6; click RobotHead; wait 0.9; click RobotBox; wait 8".Split("; "));
+        Play.Run("click Empty; wait 0.5; click Dad; wait 0.7; click Aimant; wait 1.6; click RobotHead; wait 0.9; click RobotBox; wait 3.7".Split("; "));
         Puzzle14 puzzle = Object.FindObjectsOfType<Puzzle14>().Single();
+        // Once drained, a part that its dog comes back for can't be taken.
+        Play.Run("click RobotArm");
+        Assert.NotSame(Play.Ghost, puzzle.RobotArm.transform.parent);
+        Play.Run("wait 8");
         Assert.Same(puzzle.Dog03.transform, puzzle.RobotArm.transform.parent);
         Assert.Same(puzzle.Dog02.transform, puzzle.RobotLeg.transform.parent);
         Assert.False(puzzle.Dog02.activeSelf);
@@ -71,6 +84,15 @@ public class RuleTests {
         Assert.Contains("sound: BadSound", Play.Heard("click Veste"));
         Assert.NotSame(Play.Ghost, Play.Find("Veste").transform.parent);
         Assert.NotEqual(cat, Play.Find("Chat").transform.position);
+    }
+
+    [Fact]
+    public void Level15EachBagIsLoadedOnce() {
+        LevelTests.Start(15);
+        Play.Run(("click Daughter; wait 0.7; click Bouffe; wait 1.1; click Empty; wait 0.5; click Son; wait 0.7; click Gamelle; wait 2; click Veste; " +
+            "wait 1.1; click Valise; click Casquette; wait 1.1; click Valise; click Valise; wait 1.1; click Empty; wait 0.5; click Mom; wait 0.7; " +
+            "click Voiture; wait 1.1; click Valise; wait 1.1; click Voiture; wait 0.1").Split("; "));
+        Assert.False(Object.FindObjectsOfType<Puzzle15>().Single().SonCar.activeSelf);
     }
 
     [Fact]

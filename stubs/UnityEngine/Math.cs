@@ -105,10 +105,17 @@ namespace UnityEngine {
             return (float)((radians * 180 / Math.PI % 360 + 360) % 360);
         }
 
+        static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
+
+        // The angle in degrees that turns one rotation into the other.
+        public static float Angle(Quaternion a, Quaternion b) {
+            return (float)(Math.Acos(Math.Min(Math.Abs(Dot(a, b)), 1f)) * 360 / Math.PI);
+        }
+
         // Lands exactly on the target once it is within reach.
         public static Quaternion RotateTowards(Quaternion from, Quaternion to, float maxDegreesDelta) {
-            float dot = from.x * to.x + from.y * to.y + from.z * to.z + from.w * to.w;
-            double angle = Math.Acos(Math.Min(Math.Abs(dot), 1f)) * 360 / Math.PI;
+            float dot = Dot(from, to);
+            double angle = Angle(from, to);
             if (angle <= maxDegreesDelta) {
                 return to;
             }
