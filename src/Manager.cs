@@ -399,11 +399,11 @@ public class Manager : MonoBehaviour {
 
                         randomLevels = (GameObject[])charGroups.Clone();
                         // Shuffle only indices 1 to Length-2, so group 0 and the last group keep
-                        // their places. Random.Range with int bounds excludes the upper bound, so
-                        // j falls in [1, i) and never equals i, except when i is 1 and Range(1,1)
-                        // returns 1. For example, with 6 groups, i runs 4, 3, 2, 1.
+                        // their places. Random.Range with int bounds excludes the upper bound i + 1,
+                        // so j falls in [1, i] and a group may also keep its place. For example,
+                        // with 6 groups, i runs 4, 3, 2, 1.
                         for (int i = randomLevels.Length - 2; i > 0; i--) {
-                            int j = UnityEngine.Random.Range(1, i);
+                            int j = UnityEngine.Random.Range(1, i + 1);
 
                             GameObject temp = randomLevels[i];
                             randomLevels[i] = randomLevels[j];

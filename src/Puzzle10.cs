@@ -58,6 +58,11 @@ public class Puzzle10 : MonoBehaviour
         item.transform.parent = target.transform;
         while (Vector3.Distance(item.transform.position, target.transform.TransformPoint(TargetPos)) > 0.01f)
         {
+            // A later move has taken the item, so this one stops.
+            if (item.transform.parent != target.transform)
+            {
+                yield break;
+            }
             item.transform.position = Vector3.MoveTowards(item.transform.position, target.transform.TransformPoint(TargetPos), Time.deltaTime * 5);
             yield return null;
         }

@@ -65,6 +65,11 @@ public class Puzzle12 : MonoBehaviour
         item.transform.parent = target.transform;
         while (Vector3.Distance(item.transform.position, target.transform.TransformPoint(TargetPos)) > 0.01f)
         {
+            // A later move has taken the item, so this one stops.
+            if (item.transform.parent != target.transform)
+            {
+                yield break;
+            }
             item.transform.position = Vector3.MoveTowards(item.transform.position, target.transform.TransformPoint(TargetPos), Time.deltaTime * 2);
             yield return null;
         }
@@ -78,6 +83,11 @@ public class Puzzle12 : MonoBehaviour
             // Tighter 0.001 threshold here, and no final snap after this loop.
             while (Vector3.Distance(item.transform.position, Manager.globalGhost.transform.TransformPoint(TargetPos)) > 0.001f)
             {
+                // A later move has taken the item, so this one stops.
+                if (item.transform.parent != Manager.globalGhost.transform)
+                {
+                    yield break;
+                }
                 item.transform.position = Vector3.MoveTowards(item.transform.position, Manager.globalGhost.transform.TransformPoint(TargetPos), Time.deltaTime * 2);
                 yield return null;
             }

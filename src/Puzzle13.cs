@@ -126,6 +126,11 @@ public class Puzzle13 : MonoBehaviour
         item.transform.parent = target.transform;
         while (Vector3.Distance(item.transform.position, target.transform.TransformPoint(TargetPos)) > 0.01f)
         {
+            // A later move has taken the item, so this one stops.
+            if (item.transform.parent != target.transform)
+            {
+                yield break;
+            }
             item.transform.position = Vector3.MoveTowards(item.transform.position, target.transform.TransformPoint(TargetPos), Time.deltaTime * 2.0f);
             yield return null;
         }

@@ -99,6 +99,10 @@ public class Puzzle14 : MonoBehaviour {
 	IEnumerator MoveObject(GameObject item, GameObject target, Vector3 TargetPos, bool ComeBack, bool Destroyed) {
 		item.transform.parent = target.transform;
 		while(Vector3.Distance(item.transform.position, target.transform.TransformPoint(TargetPos)) > 0.01f) {
+			// A later move has taken the item, so this one stops.
+			if(item.transform.parent != target.transform) {
+				yield break;
+			}
 			// Parts landing in RobotBox grow or shrink to unit local scale at 5 units/s while they
 			// travel. The check compares both item and target, so carrying a part never rescales
 			// it.
@@ -134,6 +138,9 @@ public class Puzzle14 : MonoBehaviour {
 			// The return leg uses a tighter tolerance (0.001) than the outward leg and has no
 			// final snap.
 			while(Vector3.Distance(item.transform.position, Manager.globalGhost.transform.TransformPoint(TargetPos)) > 0.001f) {
+				if(item.transform.parent != Manager.globalGhost.transform) {
+					yield break;
+				}
 				item.transform.position = Vector3.MoveTowards(item.transform.position, Manager.globalGhost.transform.TransformPoint(TargetPos), Time.deltaTime * 2f);
 				yield return null;
 			}

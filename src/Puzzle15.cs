@@ -105,6 +105,11 @@ public class Puzzle15 : MonoBehaviour
         // within it instead of stepping past it.
         while (Vector3.Distance(item.transform.position, target.transform.TransformPoint(TargetPos)) > 0.01f)
         {
+            // A later move has taken the item, so this one stops.
+            if (item.transform.parent != target.transform)
+            {
+                yield break;
+            }
             //CaissePlace
             if (item == CaisseChat && target == Voiture)
             {
@@ -397,14 +402,14 @@ public class Puzzle15 : MonoBehaviour
         //goChaseVet
         if (Veste && hasObject != 2)
         {
-            while (Vector3.Distance(Chat.transform.position, Veste.transform.position) > 0.005f)
+            while (Veste && Vector3.Distance(Chat.transform.position, Veste.transform.position) > 0.005f)
             {
                 Chat.transform.position = Vector3.MoveTowards(Chat.transform.position, Veste.transform.position, Time.deltaTime * 2);
                 yield return null;
             }
         } else if (Casquette && hasObject != 3)
         {
-            while (Vector3.Distance(Chat.transform.position, Casquette.transform.position) > 0.005f)
+            while (Casquette && Vector3.Distance(Chat.transform.position, Casquette.transform.position) > 0.005f)
             {
                 Chat.transform.position = Vector3.MoveTowards(Chat.transform.position, Casquette.transform.position, Time.deltaTime * 2);
                 yield return null;

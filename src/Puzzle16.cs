@@ -145,7 +145,7 @@ public class Puzzle16 : MonoBehaviour
     {
         for (var i = RandomPlumes.Length - 1; i > 0; i--)
         {
-            var r = Random.Range(0, i);
+            var r = Random.Range(0, i + 1);
             var tmp = RandomPlumes[i];
             RandomPlumes[i] = RandomPlumes[r];
             RandomPlumes[r] = tmp;
@@ -221,6 +221,11 @@ public class Puzzle16 : MonoBehaviour
 
         while (Vector3.Distance(item.transform.position, target.transform.TransformPoint(TargetPos)) > 0.01f)
         {
+            // A later move has taken the item, so this one stops.
+            if (item.transform.parent != target.transform)
+            {
+                yield break;
+            }
             item.transform.position = Vector3.MoveTowards(item.transform.position, target.transform.TransformPoint(TargetPos), Time.deltaTime*2f);
             yield return null;
         }
