@@ -9,7 +9,7 @@ public class LevelTests {
 
     // The fewest clicks that solve each level, as a player types them; a wait lets a carried item
     // reach the ghost or the level's own animation end.
-    static readonly string[] Solutions = {
+    public static readonly string[] Solutions = {
         null,
         "click Old; wait 0.7; click OldJar",
         "click ShirtGuy; wait 0.7; click RedShirt",

@@ -37,8 +37,8 @@ public class RuleTests {
         Assert.NotSame(Play.Ghost, Play.Find("ChatNoir").transform.parent);
 
         // Once trapped and carried, a click on the cat leaves it in the ghost's hand.
-        Play.Run(("click Empty; wait 0.5; click CatLady; wait 0.7; click Pelotte; wait 1.1; click HerbeChat; wait 2.2; click Empty; wait 0.5; " +
-            "click Business; wait 0.7; click ChatNoir; wait 1.1; click ChatNoir; wait 1.1; click ChatNoir; wait 1").Split("; "));
+        string carried = LevelTests.Solutions[12].Substring(0, LevelTests.Solutions[12].LastIndexOf("; click Empty"));
+        Play.Run(("click Empty; wait 0.5; " + carried + "; click ChatNoir; wait 1").Split("; "));
         Assert.True(Vector3.Distance(Play.Ghost.TransformPoint(Vector3.up * -0.04f), Play.Find("ChatNoir").transform.position) < 0.01f);
     }
 
@@ -89,9 +89,8 @@ public class RuleTests {
     [Fact]
     public void Level15EachBagIsLoadedOnce() {
         LevelTests.Start(15);
-        Play.Run(("click Daughter; wait 0.7; click Bouffe; wait 1.1; click Empty; wait 0.5; click Son; wait 0.7; click Gamelle; wait 2; click Veste; " +
-            "wait 1.1; click Valise; click Casquette; wait 1.1; click Valise; click Valise; wait 1.1; click Empty; wait 0.5; click Mom; wait 0.7; " +
-            "click Voiture; wait 1.1; click Valise; wait 1.1; click Voiture; wait 0.1").Split("; "));
+        string loaded = LevelTests.Solutions[15].Substring(0, LevelTests.Solutions[15].IndexOf("; click Empty; wait 0.5; click Son; wait 0.7; click Chat"));
+        Play.Run((loaded + "; wait 1.1; click Valise; wait 1.1; click Voiture; wait 0.1").Split("; "));
         Assert.False(Object.FindObjectsOfType<Puzzle15>().Single().SonCar.activeSelf);
     }
 
