@@ -639,13 +639,11 @@ public class Manager : MonoBehaviour {
         VolumeValue.GetComponent<SpriteRenderer>().sprite = SoundValues[LastVolumeValue];
         MusicValue.GetComponent<SpriteRenderer>().sprite = SoundValues[LastMusicValue];
 
-        // The local names are crossed: LastVolumeValue drives AudioListener and LastMusicValue
-        // drives the music AudioSource.
-        float musicCurValue = LastVolumeValue;
-        float volumeCurValue = LastMusicValue;
+        float volumeCurValue = LastVolumeValue;
+        float musicCurValue = LastMusicValue;
 
-        AudioListener.volume = MaxVolumeValue * (musicCurValue / (SoundValues.Length - 1));
-        GetComponent<AudioSource>().volume = MaxMusicValue * (volumeCurValue / (SoundValues.Length - 1));
+        AudioListener.volume = MaxVolumeValue * (volumeCurValue / (SoundValues.Length - 1));
+        GetComponent<AudioSource>().volume = MaxMusicValue * (musicCurValue / (SoundValues.Length - 1));
 
     }
 
