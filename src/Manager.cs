@@ -359,7 +359,7 @@ public class Manager : MonoBehaviour {
                 if (Input.GetButtonUp("Click")) {
                     // The click effect is drawn one sorting step above the button it was spawned
                     // on.
-                    GameObject effect = Instantiate(ClickEffect, current_menu.transform.position, Quaternion.Euler(current_menu.transform.eulerAngles)) as GameObject;
+                    GameObject effect = Instantiate(ClickEffect, current_menu.transform.position, Quaternion.Euler(current_menu.transform.eulerAngles));
 
                     effect.GetComponent<SpriteRenderer>().sortingOrder = current_menu.GetComponent<SpriteRenderer>().sortingOrder + 1;
 
@@ -844,9 +844,9 @@ public class Manager : MonoBehaviour {
             if (!timeAttack) {
                 // Normal play follows charGroups in order, and time attack follows the shuffled
                 // copy.
-                current_group = Instantiate(charGroups[dayCount], Vector3.zero, Quaternion.identity) as GameObject;
+                current_group = Instantiate(charGroups[dayCount], Vector3.zero, Quaternion.identity);
             } else {
-                current_group = Instantiate(randomLevels[dayCount], Vector3.zero, Quaternion.identity) as GameObject;
+                current_group = Instantiate(randomLevels[dayCount], Vector3.zero, Quaternion.identity);
             }
         } else {
             endMenu.SetActive(true);

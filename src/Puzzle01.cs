@@ -83,12 +83,12 @@ public class Puzzle01 : MonoBehaviour
 			// character.
 			if (Bubble.activeSelf) 
 			{
-				GameObject hint = Instantiate (Hint, OldJar.transform.position, Quaternion.identity) as GameObject;
+				GameObject hint = Instantiate (Hint, OldJar.transform.position, Quaternion.identity);
 				hint.transform.parent = this.transform; 
 				hasOpenBubble = true;
 			} else if(!hasOpenBubble)
 			{
-				GameObject hint = Instantiate (Hint, Old.transform.position, Quaternion.identity) as GameObject;
+				GameObject hint = Instantiate (Hint, Old.transform.position, Quaternion.identity);
 				hint.transform.parent = this.transform; 
 			}
 

@@ -409,7 +409,7 @@ public class Puzzle14 : MonoBehaviour {
     IEnumerator EmetteurOnde() {
         while(NbCharges > 0) {
             yield return new WaitForSeconds(0.8f);
-            GameObject onde = Instantiate(Onde, Aimant.transform.position, Quaternion.identity) as GameObject;
+            GameObject onde = Instantiate(Onde, Aimant.transform.position, Quaternion.identity);
             onde.transform.parent = DadHouse.transform;
             onde.GetComponent<SpriteRenderer>().sortingOrder = 4;
         }
