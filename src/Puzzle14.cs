@@ -471,9 +471,6 @@ public class Puzzle14 : MonoBehaviour {
             Dog01.transform.position = Vector3.MoveTowards(Dog01.transform.position, RobotHead.transform.position, Time.deltaTime * 0.5f);
             yield return null;
         }
-        // Collider off before the part is re-attached, so it can't be clicked while it is being
-        // carried off.
-        RobotHead.GetComponent<BoxCollider>().enabled = false;
         RobotHead.transform.parent = Dog01.transform;
         // Starts at full opacity and fades with the dog. The part stays under the dog so it can be
         // attracted again on the next magnet run.
@@ -499,7 +496,6 @@ public class Puzzle14 : MonoBehaviour {
             Dog03.transform.position = Vector3.MoveTowards(Dog03.transform.position, RobotArm.transform.position, Time.deltaTime * 0.5f);
             yield return null;
         }
-        RobotArm.GetComponent<BoxCollider>().enabled = false;
         RobotArm.transform.parent = Dog03.transform;
         alpha = 1f;
         while(Vector3.Distance(Dog03.transform.position, DogPos[2]) > 0.001f) {
@@ -522,7 +518,6 @@ public class Puzzle14 : MonoBehaviour {
             Dog02.transform.position = Vector3.MoveTowards(Dog02.transform.position, RobotLeg.transform.position, Time.deltaTime * 0.5f);
             yield return null;
         }
-        RobotLeg.GetComponent<BoxCollider>().enabled = false;
         RobotLeg.transform.parent = Dog02.transform;
         alpha = 1f;
         while(Vector3.Distance(Dog02.transform.position, DogPos[1]) > 0.001f) {
